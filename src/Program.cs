@@ -17,7 +17,7 @@ namespace wattsan
             const string GLOBAL = "Global";
 
             OperatingSystem os = Environment.OSVersion;
-            if (os.Platform == PlatformID.Win32NT && os.Version.Major >= 5)
+            if ((os.Platform == PlatformID.Win32NT && os.Version.Major >= 5) || os.Platform == PlatformID.Unix)
             {
                 // The Global prefix makes the mutex visible across all sessions, so a copy in
                 // another logged-on session blocks this one too.
