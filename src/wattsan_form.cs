@@ -2429,7 +2429,7 @@ namespace wattsan
 
         private void ToolStripMenuItem_Show_Click(object sender, EventArgs e)
         {
-            if (WindowState == FormWindowState.Minimized)
+            if (WindowState == FormWindowState.Minimized || !this.Visible)
             {
                 WindowState = FormWindowState.Normal;
                 this.ToolStripMenuItem_Show.Text = "メーター非表示";
@@ -2496,7 +2496,7 @@ namespace wattsan
             //グラフ表示中は無視する...
             if (gbInGraph == false)
             {
-                if (WindowState == FormWindowState.Minimized)
+                if (WindowState == FormWindowState.Minimized || !this.Visible)
                 {
                     WindowState = FormWindowState.Normal;
                     this.ToolStripMenuItem_Show.Text = "メーター非表示";
