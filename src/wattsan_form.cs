@@ -2482,6 +2482,9 @@ namespace wattsan
  
         private void wattsan_form_FormClosed(object sender, FormClosedEventArgs e)
         {
+            // Mono's NotifyIcon is not disposed with the form's components; its finalizer then
+            // fails at exit after a balloon was shown.
+            notifyIcon1.Dispose();
             if(gIcon1 != null)
                 gIcon1.Dispose();
             if (gIcon2 != null)
