@@ -25,12 +25,17 @@ namespace wattsan.Tests
             get { return (ApplicationSettingsBase)typeof(wattsan_form).Assembly.GetType("wattsan.Parameter").GetProperty("Default").GetValue(null, null); }
         }
 
-        // A new meter with default settings, shown so that its Load runs; the download timer is
+        // A new meter, with default settings unless told otherwise, shown so that its Load runs; the download timer is
         // stopped so that nothing is fetched unless a test ticks it.
-        public static wattsan_form Open()
+        public static wattsan_form Open(bool defaults = true)
         {
-            Settings.Reset();
+            if (defaults)
+                Settings.Reset();
             var f = new wattsan_form();
+            // Mono's NotifyIcon does not join the form's components, and a form disposed without
+            // closing skips the FormClosed that disposes it; left to its finalizer, a balloon it
+            // showed fails once X has closed.
+            f.Disposed += (s, e) => Get<NotifyIcon>(f, "notifyIcon1").Dispose();
             f.Show();
             Get<System.Windows.Forms.Timer>(f, "timer1").Enabled = false;
             Application.DoEvents();
@@ -53,9 +58,16 @@ namespace wattsan.Tests
             o.GetType().GetField(name, Any).SetValue(o, value);
         }
 
-        public static string Text(wattsan_form f, string label)
+        public static string Text(object f, string label)
         {
             return Get<Label>(f, label).Text;
+        }
+
+        // What the meter shows for the last reading: area, ratio, usage/capacity with unit and time.
+        public static string Shown(wattsan_form f)
+        {
+            Call(f, "UpdateData", true);
+            return Get<NotifyIcon>(f, "notifyIcon1").Text;
         }
 
         public static bool Parse(wattsan_form f, string parser, string csv)
@@ -71,9 +83,9 @@ namespace wattsan.Tests
             Call(f, "timer1_Tick", f, EventArgs.Empty);
         }
 
-        // Runs act on the first shown form of type T once a modal loop is pumping messages; when
-        // none shows within ten seconds, closes every open form instead so that the test ends.
-        public static void WhenShown<T>(Action<T> act) where T : Form
+        // Runs act on the first shown form of that type once a modal loop is pumping messages;
+        // when none shows within ten seconds, closes every open form instead so that the test ends.
+        public static void WhenShown(Type type, Action<Form> act)
         {
             var t = new System.Windows.Forms.Timer { Interval = 100 };
             DateTime deadline = DateTime.Now.AddSeconds(10);
@@ -87,15 +99,21 @@ namespace wattsan.Tests
                     return;
                 }
                 foreach (Form form in Application.OpenForms)
-                    if (form is T && form.Visible)
+                    if (form.GetType() == type && form.Visible)
                     {
                         t.Stop();
                         t.Dispose();
-                        act((T)form);
+                        act(form);
                         return;
                     }
             };
             t.Start();
+        }
+
+        // Clicks a dialog's button by its field name.
+        public static void Click(Form dialog, string button)
+        {
+            Get<Button>(dialog, button).PerformClick();
         }
     }
 
