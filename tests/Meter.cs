@@ -17,7 +17,7 @@ namespace wattsan.Tests
     // Opens the meter as Program does and reaches its private members by name.
     static class Meter
     {
-        public const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
         public static readonly Encoding Sjis = Encoding.GetEncoding("Shift_JIS");
 
         public static ApplicationSettingsBase Settings
@@ -25,8 +25,8 @@ namespace wattsan.Tests
             get { return (ApplicationSettingsBase)typeof(wattsan_form).Assembly.GetType("wattsan.Parameter").GetProperty("Default").GetValue(null, null); }
         }
 
-        // A new meter, with default settings unless told otherwise, shown so that its Load runs; the download timer is
-        // stopped so that nothing is fetched unless a test ticks it.
+        // A new meter, with default settings unless told otherwise, shown so that its Load runs;
+        // the download timer is stopped so that nothing is fetched unless a test ticks it.
         public static wattsan_form Open(bool defaults = true)
         {
             if (defaults)
@@ -51,11 +51,6 @@ namespace wattsan.Tests
         public static T Get<T>(object o, string name)
         {
             return (T)o.GetType().GetField(name, Any).GetValue(o);
-        }
-
-        public static void Set(object o, string name, object value)
-        {
-            o.GetType().GetField(name, Any).SetValue(o, value);
         }
 
         public static string Text(object f, string label)
