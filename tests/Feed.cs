@@ -28,6 +28,12 @@ namespace wattsan.Tests
             return Enumerable.Range(0, 24).Select(h => h + ":00," + (h <= lastHour ? 3000 + h * 50 : 0)).ToArray();
         }
 
+        // Chubu and Kyushu: capacity, forecast peak and one block of rows, in 万kW.
+        public static string Daily(double capacity, params string[] rows)
+        {
+            return Head(capacity, "万kW") + Block("当日実績", "万kW", rows);
+        }
+
         // Tokyo and Tohoku: capacity, forecast peak, hourly block, then the 5-minute block.
         public static string Tokyo(double capacity, string unit, params string[] fiveMinuteRows)
         {

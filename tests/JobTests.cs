@@ -55,7 +55,7 @@ namespace wattsan.Tests
             using (var f = Meter.Open())
             {
                 f.giEpcoType = 2;
-                string csv = Feed.Head(2800, "万kW") + Feed.Block("当日実績", "万kW", Feed.Hours(13))
+                string csv = Feed.Daily(2800, Feed.Hours(13))
                     + Feed.Block("当日実績(瞬間値)", "万kW", "13:33,2400", "13:36,2414", "13:39,");
                 Assert.True(Meter.Parse(f, "GetXMLNodeString_kanden", csv));
                 Assert.Equal("関西電力 86.2% 2,414/2,800万kW  14日13:36 - Wattsan", Meter.Shown(f));
@@ -82,7 +82,7 @@ namespace wattsan.Tests
             using (var f = Meter.Open())
             {
                 f.giEpcoType = 4;
-                Assert.True(Meter.Parse(f, "GetXMLNodeString_Chuden", Feed.Head(5000, "万kW") + Feed.Block("当日実績", "万kW", Feed.Hours(13))));
+                Assert.True(Meter.Parse(f, "GetXMLNodeString_Chuden", Feed.Daily(5000, Feed.Hours(13))));
                 Assert.Equal("中部電力 73.0% 3,650/5,000万kW  14日13時 - Wattsan", Meter.Shown(f));
                 Assert.Equal(73.0, f.PowerData24[13].dRatio);
                 Assert.False(f.PowerData24[14].bValid);
@@ -95,7 +95,7 @@ namespace wattsan.Tests
             using (var f = Meter.Open())
             {
                 f.giEpcoType = 5;
-                Assert.True(Meter.Parse(f, "GetXMLNodeString_Kyushu", Feed.Head(1600, "万kW") + Feed.Block("当日実績", "万kW", "13:30,1400", "13:35,1447", "13:40,")));
+                Assert.True(Meter.Parse(f, "GetXMLNodeString_Kyushu", Feed.Daily(1600, "13:30,1400", "13:35,1447", "13:40,")));
                 Assert.Equal("九州電力 90.4% 1,447/1,600万kW  14日13:35 - Wattsan", Meter.Shown(f));
                 Assert.True(f.PowerData5m[13 * 12 + 7].bValid);
                 Assert.False(f.PowerData5m[13 * 12 + 8].bValid);
@@ -198,9 +198,9 @@ namespace wattsan.Tests
                 if (type == 1)
                     Meter.Parse(f, "GetXMLNodeString", Feed.Tokyo(5000, "万kW", "0:00,3000", "0:05,3010"));
                 else if (type == 4)
-                    Meter.Parse(f, "GetXMLNodeString_Chuden", Feed.Head(5000, "万kW") + Feed.Block("当日実績", "万kW", Feed.Hours(13)));
+                    Meter.Parse(f, "GetXMLNodeString_Chuden", Feed.Daily(5000, Feed.Hours(13)));
                 else
-                    Meter.Parse(f, "GetXMLNodeString_Kyushu", Feed.Head(1600, "万kW") + Feed.Block("当日実績", "万kW", "0:00,1400", "0:05,1410"));
+                    Meter.Parse(f, "GetXMLNodeString_Kyushu", Feed.Daily(1600, "0:00,1400", "0:05,1410"));
                 f.Location = new Point(500, 400);
                 int green = 0; // bars in the plot, below the legend
                 Form shown = null;

@@ -36,7 +36,7 @@ namespace wattsan.Tests
                     string[] hours = Feed.Hours(13);
                     hours[12] = previous;
                     hours[13] = "13:00,4321";
-                    Meter.Parse(f, parser, Feed.Head(5000, "万kW") + Feed.Block("当日実績", "万kW", hours));
+                    Meter.Parse(f, parser, Feed.Daily(5000, hours));
                 }
                 else if (previous == null)
                     Meter.Parse(f, parser, Feed.Tokyo(5000, "万kW", "13:35,4321"));
@@ -68,10 +68,10 @@ namespace wattsan.Tests
         {
             using (var f = Meter.Open())
             {
-                Meter.Parse(f, "GetXMLNodeString_Chuden", Feed.Head(5000, "万kW") + Feed.Block("当日実績", "万kW", Feed.Hours(13)));
+                Meter.Parse(f, "GetXMLNodeString_Chuden", Feed.Daily(5000, Feed.Hours(13)));
                 string[] hours = Feed.Hours(13);
                 hours[0] = "0:00,";
-                Assert.False(Meter.Parse(f, "GetXMLNodeString_Chuden", Feed.Head(4000, "万kW") + Feed.Block("当日実績", "万kW", hours)));
+                Assert.False(Meter.Parse(f, "GetXMLNodeString_Chuden", Feed.Daily(4000, hours)));
                 Assert.Equal(5000, f.PowerData.dCapacity);
                 Assert.Equal(73.0, f.gdPowerRatio);
                 Assert.True(f.PowerData24[13].bValid);
@@ -110,7 +110,7 @@ namespace wattsan.Tests
             {
                 DateTime yesterday = DateTime.Now.AddDays(-1);
                 proxy.Put(wattsan_form.gsRequestUrl_Kyushu + yesterday.ToString("yyyyMMdd") + ".csv",
-                    Feed.Head(1600, "万kW") + Feed.Block("当日実績", "万kW", "13:35,1447"));
+                    Feed.Daily(1600, "13:35,1447"));
                 f.giEpcoType = 5;
                 Meter.Tick(f);
                 Assert.True(f.gbUpdate);
