@@ -816,12 +816,12 @@ namespace wattsan
                         // Clearing this flag makes a click on the alert balloon stop the flashing
                         // instead of opening the download page.
                         gbBaloonNewVer = false;
-                        timer2.Enabled = true;
                         //Tipを表示する
                         notifyIcon1.ShowBalloonTip(30000,
                            PowerData.sArea + " " + sRatio,
                             sWatts,
                             ToolTipIcon.Error);
+                        timer2.Enabled = true;
                     }
 
                 }
@@ -830,12 +830,12 @@ namespace wattsan
                     if (timer2.Enabled == false)
                     {
                         gbBaloonNewVer = false;
-                        timer2.Enabled = true;
                         //Tipを表示する
                         notifyIcon1.ShowBalloonTip(30000,
                             PowerData.sArea + " " + sRatio,
                             sWatts,
                             ToolTipIcon.Warning);
+                        timer2.Enabled = true;
                     }
 
                 }

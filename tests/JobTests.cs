@@ -162,8 +162,9 @@ namespace wattsan.Tests
 
                 Meter.Call(f, "notifyIcon1_BalloonTipClicked", tray, EventArgs.Empty);
                 Assert.False(flash.Enabled);
+                Meter.Shown(f);
+                Assert.True(flash.Enabled);
 
-                flash.Enabled = true;
                 f.ciAlertLevel1 = 86.5;
                 Meter.Shown(f);
                 Assert.False(flash.Enabled);
