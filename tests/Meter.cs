@@ -153,6 +153,7 @@ namespace wattsan.Tests
             }
             catch (SocketException) { }
             catch (ObjectDisposedException) { }
+            catch (InvalidOperationException) { } // stopped before the first accept
         }
 
         public void Dispose()
