@@ -1279,7 +1279,7 @@ namespace wattsan
             
             //ここでクリアすると、元の値が必ず表示される。
 
-            if (bRes == false)
+            if (bRes == false && (gbUpdate == false || giEpcoType_prev != giEpcoType))
             {
                 PowerData.dCapacity = 0.0;
                 PowerData.dUsage = 0.0;
@@ -1572,7 +1572,7 @@ namespace wattsan
             PowerData.sArea = "関西電力";
             //ここでクリアすると、元の値が必ず表示される。
 
-            if (bRes == false)
+            if (bRes == false && (gbUpdate == false || giEpcoType_prev != giEpcoType))
             {
                 PowerData.dCapacity = 0.0;
                 PowerData.dUsage = 0.0;
@@ -1847,7 +1847,7 @@ namespace wattsan
             PowerData.sArea = "東北電力";
             //ここでクリアすると、元の値が必ず表示される。
 
-            if (bRes == false)
+            if (bRes == false && (gbUpdate == false || giEpcoType_prev != giEpcoType))
             {
                 PowerData.dCapacity = 0.0;
                 PowerData.dUsage = 0.0;
@@ -2154,7 +2154,7 @@ namespace wattsan
 
             //ここでクリアすると、元の値が必ず表示される。
 
-            if (bRes == false)
+            if (bRes == false && (gbUpdate == false || giEpcoType_prev != giEpcoType))
             {
                 PowerData.dCapacity = 0.0;
                 PowerData.dUsage = 0.0;
@@ -2382,7 +2382,7 @@ namespace wattsan
 
             //ここでクリアすると、元の値が必ず表示される。
 
-            if (bRes == false)
+            if (bRes == false && (gbUpdate == false || giEpcoType_prev != giEpcoType))
             {
                 PowerData.dCapacity = 0.0;
                 PowerData.dUsage = 0.0;

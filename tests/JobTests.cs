@@ -139,6 +139,11 @@ namespace wattsan.Tests
                 Meter.Call(f, "ToolStripMenuItem_ManualLoad_Click", f, EventArgs.Empty);
                 Meter.Tick(f);
                 Assert.Equal(4500, f.PowerData.dUsage);
+                // A page with no rows, such as a maintenance notice, keeps the last good figures.
+                File.WriteAllText(path, "<html>maintenance</html>\r\n", Meter.Sjis);
+                Meter.Call(f, "ToolStripMenuItem_ManualLoad_Click", f, EventArgs.Empty);
+                Meter.Tick(f);
+                Assert.Equal("東京電力 90.0% 4,500/5,000万kW  14日13:40 - Wattsan", Meter.Get<NotifyIcon>(f, "notifyIcon1").Text);
             }
             File.Delete(path);
         }
