@@ -108,7 +108,7 @@ namespace wattsan {
 			string		dispstr;
 
 			
-			g = this.CreateGraphics();
+			g = e.Graphics;
 			Rectangle rect = this.ClientRectangle;
 			fwidth	= (float)rect.Width;
 			fheight	= (float)this.ClientRectangle.Height;
@@ -327,6 +327,8 @@ namespace wattsan {
 			width = x + (stepX - 2 - 6);
 			g.DrawLine(pen6, x, y, width, y);
 
+			pen.Dispose(); pen2.Dispose(); pen3.Dispose(); pen4.Dispose(); pen5.Dispose(); pen6.Dispose();
+			font.Dispose(); font2.Dispose();
 		}
 
 		private void SetupToolTip() {

@@ -234,7 +234,7 @@ namespace wattsan
 			double	dMax			= 0;
 			double	dMin			= 0;
 
-			Graphics g = this.CreateGraphics();
+			Graphics g = e.Graphics;
 			float dGraphicsWidth = this.ClientRectangle.Width;
 			float dGraphicsHeight = this.ClientRectangle.Height;
 
@@ -524,6 +524,8 @@ namespace wattsan
         x=x+72;
         x2=x + (div - 2 - 6) ;
         g.DrawLine(dPen3, x,y, x2 ,y);
+        dPen.Dispose(); dPenss.Dispose(); pDashDot.Dispose(); dPen1.Dispose(); pDot.Dispose(); dPen2.Dispose(); dPen3.Dispose();
+        MyFont.Dispose(); MyFont2.Dispose();
         }
 
 

@@ -167,7 +167,7 @@ namespace wattsan
             double dMaxUsage = 0;
             double dMinUsage = 0;
 
-            Graphics g = this.CreateGraphics();
+            Graphics g = e.Graphics;
 
             float fWidth = ClientRectangle.Width;
             float fHeight = ClientRectangle.Height;
@@ -418,6 +418,8 @@ namespace wattsan
                 xw = x + (fWidDiv - 2 - 6);
                 g.DrawLine(dash40, x, y, xw, y);
             }
+            dash10.Dispose(); pen12.Dispose(); dash15.Dispose(); dash20.Dispose(); dash21.Dispose(); dash30.Dispose(); dash40.Dispose();
+            font1.Dispose(); font2.Dispose();
         }
 
         private void SetupToolTip()
