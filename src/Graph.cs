@@ -242,9 +242,9 @@ namespace wattsan {
 					prev_y = cy;
 				}
 
-				if (PowerData24[i].dYesterday > 0) {
+				if (PowerData24org[i].dYesterday > 0) {
 					if (i > 0) {
-						if (PowerData24[i-1].dYesterday <= 0) {
+						if (PowerData24org[i-1].dYesterday <= 0) {
 							prev_x = x;
 							prev_y = cy;
 						}

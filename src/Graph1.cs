@@ -427,11 +427,11 @@ namespace wattsan
 					xa	=	x;
 					ya	=	y;
 				}
-				if( PowerData24[i].dYesterday > 0 ){
+				if( PowerData24org[i].dYesterday > 0 ){
 					if( i > 0 ){
 						// If the previous hour has no value, a new segment starts here so gaps are
 						// not bridged.
-						if( PowerData24[i-1].dYesterday <= 0 ){	//続いているかのチェック
+						if( PowerData24org[i-1].dYesterday <= 0 ){	//続いているかのチェック
 							xa	=	x;
 							ya	=	y;
 						}

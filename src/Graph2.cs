@@ -333,9 +333,9 @@ namespace wattsan
                 // A point that follows an entry of zero or below starts a new segment instead of
                 // joining from the gap, and zero entries draw nothing. At i == 0 the segment has
                 // zero length.
-                if (PowerData24[i].dYesterday > 0)
+                if (PowerData24org[i].dYesterday > 0)
                 {
-                    if (i > 0 && PowerData24[i - 1].dYesterday <= 0)
+                    if (i > 0 && PowerData24org[i - 1].dYesterday <= 0)
                     {
                         xOld = x;
                         yOld = y;
