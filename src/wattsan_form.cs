@@ -900,6 +900,7 @@ namespace wattsan
                 x1 = Convert.ToSingle((iWidth - 1) * i / 10.0);
                 gw.DrawLine(pr, x1, 0, x1, iHeight - 2);
             }
+            pr.Dispose();
 
             // 0-80%
             SolidBrush br = new SolidBrush(Color.Green);
@@ -909,6 +910,7 @@ namespace wattsan
             float l1 = Convert.ToSingle(iWidth * (prog / 100.0));
             float h1 = Convert.ToSingle(iHeight - 1);
             gw.FillRectangle(br, 0, 0, l1, h1);
+            br.Dispose();
 
             if (prog >= 80)
             {
@@ -920,6 +922,7 @@ namespace wattsan
                     l1 = 1;
                 h1 = Convert.ToSingle(iHeight - 1);
                 gw.FillRectangle(br2, start, 0, l1, h1);
+                br2.Dispose();
             }
 
             // 90-100%
@@ -933,6 +936,7 @@ namespace wattsan
                     l1 = 1;
                 h1 = Convert.ToSingle(iHeight - 1);
                 gw.FillRectangle(br3, start, 0, l1, h1);
+                br3.Dispose();
             }
 
             Pen pr3 = new Pen(Color.LightGray, 1);
@@ -945,6 +949,7 @@ namespace wattsan
                 x1 = Convert.ToSingle((iWidth - 1) * i / 10.0);
                 gw.DrawLine(pr3, x1, 0, x1, iHeight - 2);
             }
+            pr3.Dispose();
 
             //値を文字に書き込む
             Font fo = new Font("MS UI Gothic",12,FontStyle.Bold);
@@ -966,6 +971,7 @@ namespace wattsan
                 gw.DrawString(strText, fo, Brushes.Red, l1, h1);
             else
                 gw.DrawString(strText, fo, Brushes.Black, l1, h1);
+            fo.Dispose();
 
             //ピーク表示
             if (gdPeekRatio > 0)
@@ -981,7 +987,9 @@ namespace wattsan
                 x1 = Convert.ToSingle((iWidth - 1) * prog / 100.0);
                 gw.DrawLine(pr5, x1 - 4, iHeight + 5, x1, iHeight - 2);
                 gw.DrawLine(pr5, x1 + 4, iHeight + 5, x1, iHeight - 2);
+                pr5.Dispose();
             }
+            gw.Dispose();
         }
 
 
