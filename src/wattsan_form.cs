@@ -2469,6 +2469,7 @@ namespace wattsan
 
             Form about = new AboutBox();
             about.ShowDialog(this);
+            about.Dispose();
         }
 
         private void timer2_Tick(object sender, EventArgs e)
@@ -2649,6 +2650,7 @@ namespace wattsan
                         gbInGraph = true;
                         gr.ShowDialog(this);
                         gbInGraph = false;
+                        gr.Dispose();
                     }
                     break;
                 case 5:
@@ -2657,6 +2659,7 @@ namespace wattsan
                         gbInGraph = true;
                         gr.ShowDialog(this);
                         gbInGraph = false;
+                        gr.Dispose();
                     }
                     break;
                 default:
@@ -2665,6 +2668,7 @@ namespace wattsan
                         gbInGraph = true;
                         gr.ShowDialog(this);
                         gbInGraph = false;
+                        gr.Dispose();
                     }
                     break;
             }
@@ -2732,6 +2736,7 @@ namespace wattsan
                     gbDLreq = true;
                 }
             }
+            us.Dispose();
 
         }
 
@@ -2753,6 +2758,7 @@ namespace wattsan
             // AlertLevel is read even when the dialog is cancelled, so the dialog decides what a
             // cancel returns.
             ciAlertLevel1 = ps.AlertLevel;
+            ps.Dispose();
         }
     }
 }
