@@ -810,7 +810,9 @@ namespace wattsan
                 if (gdPowerRatio >= ciAlertLevel2)
                 {
                     // The balloon and icon flashing start only when timer2 is off, so a reading
-                    // that stays high does not raise a new balloon every refresh.
+                    // that stays high does not raise a new balloon every refresh while the icon
+                    // flashes. Clicking or closing the balloon turns timer2 off, so the next
+                    // refresh or repaint at this level raises a new one.
                     if (timer2.Enabled == false)
                     {
                         // Clearing this flag makes a click on the alert balloon stop the flashing
