@@ -18,13 +18,13 @@ namespace wattsan
         private System.Windows.Forms.ToolTip toolTip1;
 
         //wattsan_formのinner class
-        private wattsan_form.stPowerData[] PowerData24;
+        private wattsan_form.stPowerData[] PowerData5m;
 
         /// <summary>
-        /// Snapshot taken in the constructor and never changed. PowerData24 is rebuilt from it on
+        /// Snapshot taken in the constructor and never changed. PowerData5m is rebuilt from it on
         /// every paint and then shifted in place.
         /// </summary>
-        private wattsan_form.stPowerData[] PowerData24org;
+        private wattsan_form.stPowerData[] PowerData5morg;
 
         int giEpcoType;
 
@@ -74,41 +74,41 @@ namespace wattsan
 
         #region START
         /// <summary>
-        /// pPowerData24 must hold at least 288 elements, or the copy loop throws
+        /// pPowerData5m must hold at least 288 elements, or the copy loop throws
         /// IndexOutOfRangeException.
         /// </summary>
-        public Graph2(wattsan_form.stPowerData[] pPowerData24, int iEpcoType)
+        public Graph2(wattsan_form.stPowerData[] pPowerData5m, int iEpcoType)
         {
             InitializeComponent();
 
             giEpcoType = iEpcoType;
 
-            PowerData24 = new wattsan_form.stPowerData[288];
-            PowerData24org = new wattsan_form.stPowerData[288];
+            PowerData5m = new wattsan_form.stPowerData[288];
+            PowerData5morg = new wattsan_form.stPowerData[288];
 
             // Fields are copied one by one into fresh elements, so later changes to the caller's
             // array do not reach this popup.
             for (int i = 0; i < 288; i++)
             {
-                PowerData24[i] = new wattsan_form.stPowerData();
-                PowerData24org[i] = new wattsan_form.stPowerData();
+                PowerData5m[i] = new wattsan_form.stPowerData();
+                PowerData5morg[i] = new wattsan_form.stPowerData();
 
-                PowerData24org[i].bValid = pPowerData24[i].bValid;
-                PowerData24org[i].dCapacity = pPowerData24[i].dCapacity;
-                PowerData24org[i].iCapHour1 = pPowerData24[i].iCapHour1;
-                PowerData24org[i].iCapHour2 = pPowerData24[i].iCapHour2;
-                PowerData24org[i].dRatio = pPowerData24[i].dRatio;
-                PowerData24org[i].dUsage = pPowerData24[i].dUsage;
-                PowerData24org[i].dYesterday = pPowerData24[i].dYesterday;
-                PowerData24org[i].iDay = pPowerData24[i].iDay;
-                PowerData24org[i].iHour = pPowerData24[i].iHour;
-                PowerData24org[i].iMin = pPowerData24[i].iMin;
-                PowerData24org[i].iMonth = pPowerData24[i].iMonth;
-                PowerData24org[i].iYear = pPowerData24[i].iYear;
-                PowerData24org[i].sArea = pPowerData24[i].sArea;
-                PowerData24org[i].iPeekHour1 = pPowerData24[i].iPeekHour1;
-                PowerData24org[i].iPeekHour2 = pPowerData24[i].iPeekHour2;
-                PowerData24org[i].dPeekUsage = pPowerData24[i].dPeekUsage;
+                PowerData5morg[i].bValid = pPowerData5m[i].bValid;
+                PowerData5morg[i].dCapacity = pPowerData5m[i].dCapacity;
+                PowerData5morg[i].iCapHour1 = pPowerData5m[i].iCapHour1;
+                PowerData5morg[i].iCapHour2 = pPowerData5m[i].iCapHour2;
+                PowerData5morg[i].dRatio = pPowerData5m[i].dRatio;
+                PowerData5morg[i].dUsage = pPowerData5m[i].dUsage;
+                PowerData5morg[i].dYesterday = pPowerData5m[i].dYesterday;
+                PowerData5morg[i].iDay = pPowerData5m[i].iDay;
+                PowerData5morg[i].iHour = pPowerData5m[i].iHour;
+                PowerData5morg[i].iMin = pPowerData5m[i].iMin;
+                PowerData5morg[i].iMonth = pPowerData5m[i].iMonth;
+                PowerData5morg[i].iYear = pPowerData5m[i].iYear;
+                PowerData5morg[i].sArea = pPowerData5m[i].sArea;
+                PowerData5morg[i].iPeekHour1 = pPowerData5m[i].iPeekHour1;
+                PowerData5morg[i].iPeekHour2 = pPowerData5m[i].iPeekHour2;
+                PowerData5morg[i].dPeekUsage = pPowerData5m[i].dPeekUsage;
             }
         }
 
@@ -140,16 +140,16 @@ namespace wattsan
 
             for (int i = 0; i < 288; i++)
             {
-                if (PowerData24org[i].dUsage <= 0) break;
-                if (PowerData24org[i].dUsage > dMaxUsage) dMaxUsage = PowerData24org[i].dUsage;
-                if (PowerData24org[i].dUsage < dMinUsage) dMinUsage = PowerData24org[i].dUsage;
+                if (PowerData5morg[i].dUsage <= 0) break;
+                if (PowerData5morg[i].dUsage > dMaxUsage) dMaxUsage = PowerData5morg[i].dUsage;
+                if (PowerData5morg[i].dUsage < dMinUsage) dMinUsage = PowerData5morg[i].dUsage;
             }
             for (int i = 0; i < 288; i++)
             {
-                if (PowerData24org[i].dYesterday > dMaxUsage) dMaxUsage = PowerData24org[i].dYesterday;
-                if (PowerData24org[i].dYesterday > 0 && PowerData24org[i].dYesterday < dMinUsage) dMinUsage = PowerData24org[i].dYesterday;
+                if (PowerData5morg[i].dYesterday > dMaxUsage) dMaxUsage = PowerData5morg[i].dYesterday;
+                if (PowerData5morg[i].dYesterday > 0 && PowerData5morg[i].dYesterday < dMinUsage) dMinUsage = PowerData5morg[i].dYesterday;
             }
-            if (PowerData24org[0].dCapacity > dMaxUsage) dMaxUsage = PowerData24org[0].dCapacity;
+            if (PowerData5morg[0].dCapacity > dMaxUsage) dMaxUsage = PowerData5morg[0].dCapacity;
 
             dMin = dMinUsage;
             dMax = dMaxUsage;
@@ -177,22 +177,22 @@ namespace wattsan
             {
                 // Reset from the snapshot first. The loop further down subtracts fYBottom in
                 // place, so without this reset each repaint would shift the data down again.
-                PowerData24[i].bValid = PowerData24org[i].bValid;
-                PowerData24[i].dCapacity = PowerData24org[i].dCapacity;
-                PowerData24[i].iCapHour1 = PowerData24org[i].iCapHour1;
-                PowerData24[i].iCapHour2 = PowerData24org[i].iCapHour2;
-                PowerData24[i].dRatio = PowerData24org[i].dRatio;
-                PowerData24[i].dUsage = PowerData24org[i].dUsage;
-                PowerData24[i].dYesterday = PowerData24org[i].dYesterday;
-                PowerData24[i].iDay = PowerData24org[i].iDay;
-                PowerData24[i].iHour = PowerData24org[i].iHour;
-                PowerData24[i].iMin = PowerData24org[i].iMin;
-                PowerData24[i].iMonth = PowerData24org[i].iMonth;
-                PowerData24[i].iYear = PowerData24org[i].iYear;
-                PowerData24[i].sArea = PowerData24org[i].sArea;
-                PowerData24[i].iPeekHour1 = PowerData24org[i].iPeekHour1;
-                PowerData24[i].iPeekHour2 = PowerData24org[i].iPeekHour2;
-                PowerData24[i].dPeekUsage = PowerData24org[i].dPeekUsage;
+                PowerData5m[i].bValid = PowerData5morg[i].bValid;
+                PowerData5m[i].dCapacity = PowerData5morg[i].dCapacity;
+                PowerData5m[i].iCapHour1 = PowerData5morg[i].iCapHour1;
+                PowerData5m[i].iCapHour2 = PowerData5morg[i].iCapHour2;
+                PowerData5m[i].dRatio = PowerData5morg[i].dRatio;
+                PowerData5m[i].dUsage = PowerData5morg[i].dUsage;
+                PowerData5m[i].dYesterday = PowerData5morg[i].dYesterday;
+                PowerData5m[i].iDay = PowerData5morg[i].iDay;
+                PowerData5m[i].iHour = PowerData5morg[i].iHour;
+                PowerData5m[i].iMin = PowerData5morg[i].iMin;
+                PowerData5m[i].iMonth = PowerData5morg[i].iMonth;
+                PowerData5m[i].iYear = PowerData5morg[i].iYear;
+                PowerData5m[i].sArea = PowerData5morg[i].sArea;
+                PowerData5m[i].iPeekHour1 = PowerData5morg[i].iPeekHour1;
+                PowerData5m[i].iPeekHour2 = PowerData5morg[i].iPeekHour2;
+                PowerData5m[i].dPeekUsage = PowerData5morg[i].dPeekUsage;
             }
 
             //データの範囲を調べる
@@ -223,12 +223,12 @@ namespace wattsan
             {
                 // Zero stays zero, so missing samples draw no bar and leave a gap in yesterday's
                 // line.
-                PowerData24[i].dUsage = (PowerData24[i].dUsage > 0) ? PowerData24[i].dUsage - fYBottom : 0;
+                PowerData5m[i].dUsage = (PowerData5m[i].dUsage > 0) ? PowerData5m[i].dUsage - fYBottom : 0;
 
-                PowerData24[i].dYesterday = (PowerData24[i].dYesterday > 0) ? PowerData24[i].dYesterday - fYBottom : 0;
+                PowerData5m[i].dYesterday = (PowerData5m[i].dYesterday > 0) ? PowerData5m[i].dYesterday - fYBottom : 0;
             }
-            double dCapacity1 = PowerData24[0].dCapacity - fYBottom;
-            double dPeekUsage = PowerData24[0].dPeekUsage - fYBottom;
+            double dCapacity1 = PowerData5m[0].dCapacity - fYBottom;
+            double dPeekUsage = PowerData5m[0].dPeekUsage - fYBottom;
 
             float fYTop2 = fYTop - fYBottom;
             int iMax = Convert.ToInt32((fYTop - fYBottom) / fDiv);
@@ -280,14 +280,14 @@ namespace wattsan
             //使用量
             for (int i = 0; i < 288; i++)
             {
-                if (PowerData24[i].bValid == false) continue;
+                if (PowerData5m[i].bValid == false) continue;
 
                 float x = fMarigGyou + fDivDiv * i;
                 // The extra 1 pixel keeps bars and lines off the 2-pixel x-axis. Values are scaled
                 // against fYTop2, the shifted top, so a value equal to the top reaches fHeight2.
-                float y = fHeight2 + fHeightDiv * iMax - 1 - Convert.ToSingle(fHeightDiv * iMax * (double)PowerData24[i].dUsage / fYTop2);
+                float y = fHeight2 + fHeightDiv * iMax - 1 - Convert.ToSingle(fHeightDiv * iMax * (double)PowerData5m[i].dUsage / fYTop2);
 
-                g.FillRectangle(Brushes.LightGreen, x, y, fDivDiv, Convert.ToSingle(fHeightDiv * iMax * (double)PowerData24[i].dUsage / fYTop2));
+                g.FillRectangle(Brushes.LightGreen, x, y, fDivDiv, Convert.ToSingle(fHeightDiv * iMax * (double)PowerData5m[i].dUsage / fYTop2));
             }
 
             //軸の表示
@@ -302,13 +302,13 @@ namespace wattsan
             }
 
             //供給力
-            if (PowerData24[0].dCapacity > 0)
+            if (PowerData5m[0].dCapacity > 0)
             {
                 // The thick segment runs from 2 pixels into hour iCapHour1 to 6 pixels before the
                 // end of hour iCapHour2, so both hours are covered. The dotted line spans the full
                 // width.
-                float x1 = fMarigGyou + fWidDiv * PowerData24[0].iCapHour1 + 2;
-                float x2 = fMarigGyou + fWidDiv * PowerData24[0].iCapHour2 + 2 + (fWidDiv - 2 - 6);
+                float x1 = fMarigGyou + fWidDiv * PowerData5m[0].iCapHour1 + 2;
+                float x2 = fMarigGyou + fWidDiv * PowerData5m[0].iCapHour2 + 2 + (fWidDiv - 2 - 6);
                 float y = Convert.ToSingle(fHeightDiv * iMax * dCapacity1 / fYTop2);
                 y = fHeight2 + fHeightDiv * iMax - 1 - y;
                 dash21.DashStyle = DashStyle.Dot;
@@ -321,7 +321,7 @@ namespace wattsan
             for (int i = 0; i < 288; i++)
             {
                 float x = fMarigGyou + fDivDiv * i;
-                float y = Convert.ToSingle(fHeightDiv * iMax * (double)PowerData24[i].dYesterday / fYTop2);
+                float y = Convert.ToSingle(fHeightDiv * iMax * (double)PowerData5m[i].dYesterday / fYTop2);
                 y = fHeight2 + fHeightDiv * iMax - 1 - y;
 
                 if (i == 0)
@@ -333,9 +333,9 @@ namespace wattsan
                 // A point that follows an entry of zero or below starts a new segment instead of
                 // joining from the gap, and zero entries draw nothing. At i == 0 the segment has
                 // zero length.
-                if (PowerData24org[i].dYesterday > 0)
+                if (PowerData5morg[i].dYesterday > 0)
                 {
-                    if (i > 0 && PowerData24org[i - 1].dYesterday <= 0)
+                    if (i > 0 && PowerData5morg[i - 1].dYesterday <= 0)
                     {
                         xOld = x;
                         yOld = y;
@@ -349,12 +349,12 @@ namespace wattsan
             }
 
             //最高使用集計時間帯予想
-            if (PowerData24[0].dPeekUsage > 0)
+            if (PowerData5m[0].dPeekUsage > 0)
             {
                 // Uses the same hour-span rule as the capacity segment, with element 0's peak
                 // hours.
-                float x1 = fMarigGyou + fWidDiv * PowerData24[0].iPeekHour1 + 2;
-                float x2 = fMarigGyou + fWidDiv * PowerData24[0].iPeekHour2 + 2 + (fWidDiv - 2 - 6);
+                float x1 = fMarigGyou + fWidDiv * PowerData5m[0].iPeekHour1 + 2;
+                float x2 = fMarigGyou + fWidDiv * PowerData5m[0].iPeekHour2 + 2 + (fWidDiv - 2 - 6);
                 float y = Convert.ToSingle(fHeightDiv * iMax * dPeekUsage / fYTop2);
                 y = fHeight2 + fHeightDiv * iMax - 1 - y;
                 g.DrawLine(dash40, x1, y, x2, y);
