@@ -109,9 +109,8 @@ namespace wattsan {
 
 			
 			g = e.Graphics;
-			Rectangle rect = this.ClientRectangle;
-			fwidth	= (float)rect.Width;
-			fheight	= (float)this.ClientRectangle.Height;
+			fwidth	= this.ClientRectangle.Width;
+			fheight	= this.ClientRectangle.Height;
 			// PowerData24 is rebuilt from the copy on every paint because the shift by yMinPos
 			// below changes it in place. Without this, each repaint would lower the values again.
 			for (int i = 0; i < 24 ; i++) {

@@ -285,9 +285,9 @@ namespace wattsan
                 float x = fMarigGyou + fDivDiv * i;
                 // The extra 1 pixel keeps bars and lines off the 2-pixel x-axis. Values are scaled
                 // against fYTop2, the shifted top, so a value equal to the top reaches fHeight2.
-                float y = fHeight2 + fHeightDiv * iMax - 1 - Convert.ToSingle(fHeightDiv * iMax * (double)PowerData5m[i].dUsage / fYTop2);
+                float y = fHeight2 + fHeightDiv * iMax - 1 - Convert.ToSingle(fHeightDiv * iMax * PowerData5m[i].dUsage / fYTop2);
 
-                g.FillRectangle(Brushes.LightGreen, x, y, fDivDiv, Convert.ToSingle(fHeightDiv * iMax * (double)PowerData5m[i].dUsage / fYTop2));
+                g.FillRectangle(Brushes.LightGreen, x, y, fDivDiv, Convert.ToSingle(fHeightDiv * iMax * PowerData5m[i].dUsage / fYTop2));
             }
 
             //軸の表示
@@ -321,7 +321,7 @@ namespace wattsan
             for (int i = 0; i < 288; i++)
             {
                 float x = fMarigGyou + fDivDiv * i;
-                float y = Convert.ToSingle(fHeightDiv * iMax * (double)PowerData5m[i].dYesterday / fYTop2);
+                float y = Convert.ToSingle(fHeightDiv * iMax * PowerData5m[i].dYesterday / fYTop2);
                 y = fHeight2 + fHeightDiv * iMax - 1 - y;
 
                 if (i == 0)

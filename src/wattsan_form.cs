@@ -576,9 +576,8 @@ namespace wattsan
 
             //更新間隔
             int updateTimeDuration;
-            int iEpcoType = giEpcoType;
             // Chubu data is hourly, so it is polled every 10 minutes instead of 5.
-            if(iEpcoType == 4)
+            if(giEpcoType == 4)
                 updateTimeDuration = 10;
             else
                 updateTimeDuration = 5;
@@ -795,11 +794,10 @@ namespace wattsan
                     sWatts = String.Format("{0:#,0}/{1:#,0}", iPrint_Watts, iPrint_Watts2) + PowerData.sUnit;
                 else
                     sWatts = String.Format("{0:#,0}/{1:#,0}", iPrint_Watts, iPrint_Watts2) + "kW";
-                int iEpcoType = giEpcoType;
                 // Chubu (4) is hourly, so only day and hour are shown; the other sources carry
                 // minutes.
-                if(iEpcoType == 1 || iEpcoType == 2 || 
-                    iEpcoType == 3 || iEpcoType == 5 || iEpcoType == 6)
+                if(giEpcoType == 1 || giEpcoType == 2 || 
+                    giEpcoType == 3 || giEpcoType == 5 || giEpcoType == 6)
                     sWatts = sWatts + "  " + String.Format("{0:0}日{1:0}:{2:00}",PowerData.iDay, PowerData.iHour,PowerData.iMin);
                 else
                     sWatts = sWatts + "  " + String.Format("{0:0}日{1:0}時",PowerData.iDay, PowerData.iHour);
@@ -1939,8 +1937,7 @@ namespace wattsan
                     {
                         if (System.Convert.ToInt32(strIPARR[2]) > 0)
                         {
-                            double _test = Convert.ToDouble(strIPARR[2]);
-                            if (_test > 0)
+                            if (Convert.ToDouble(strIPARR[2]) > 0)
                             {
                                 bRes = true;
                             }
